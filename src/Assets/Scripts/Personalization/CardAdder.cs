@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CardAdder : MonoBehaviour {
+    public CardViz cardViz;
+
+    public PersonalizationScreen personalizationScreen;
+
+    public void OnAddCardClicked() {
+        personalizationScreen.AddCard(cardViz.card);
+    }
+}
