@@ -65,7 +65,7 @@ public class DeckManager
         public Deck ToDeck(){
             var result =  ScriptableObject.CreateInstance<Deck>();
             foreach(var c in intDeck){
-                result.AddCard(cardDict[c]);
+                result.AddCard(GetCardDict()[c]);
             }
             return result;
         }

@@ -14,6 +14,7 @@ public class GameController : MonoBehaviour
     public GameOverPanel gameOverPanel;
     public CrownShowerPanel crownShowerPanel;
     public CurrentNameShower currentNameShower;
+    public DeckViz deckViz;
 
     public AudioClip kingDrawSound;
     AudioSource audioSource;
@@ -49,6 +50,7 @@ public class GameController : MonoBehaviour
         deck = DeckManager.currentDeck;
         if (deck != null)
         {    
+            deckViz.Observe(deck);
             deck.Notify();
             totalKingNumber = NumberOfKings(deck);
             drawnKingNumber = 0;
