@@ -2,6 +2,7 @@
 // wires their fields and buttons, steps the frames and takes a user's commands, one a line.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -63,7 +64,7 @@ public class Host {
                 Input.mouseButtonUp = true;
                 break;
             case "wait":
-                for (int i = (int)Math.Round(float.Parse(rest) / Frame); i > 1; i--) Engine.Step(Frame);
+                for (int i = (int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / Frame); i > 1; i--) Engine.Step(Frame);
                 break;
             default:
                 throw new ArgumentException("unknown command: " + line);
@@ -108,7 +109,7 @@ public class Host {
             if (go.GetComponent<Animation>()?.playedClip is string clip) parts.Add("anim " + clip);
             if (go.GetComponent<VideoPlayer>() is VideoPlayer video) parts.Add(video.isPlaying ? "video playing" : "video stopped");
             if (go.GetComponent<AudioSource>() is AudioSource audio) {
-                parts.Add("volume " + audio.volume);
+                parts.Add("volume " + audio.volume.ToString(CultureInfo.InvariantCulture));
                 parts.AddRange(audio.played.Select(s => "plays " + s));
                 audio.played.Clear();
             }
