@@ -52,6 +52,15 @@ public class JobTests : IDisposable {
         Assert.Equal(0, h.scene);
         h.Run("wait 0.2");
         Assert.Equal(1, h.scene);
+        // A card that shares another's picture still loads.
+        string twin = Path.Combine(AppContext.BaseDirectory, "Resources", "Cards", "Card14.json");
+        File.WriteAllText(twin, "{\"id\": 14, \"spriteName\": \"card1\"}");
+        try {
+            Restart();
+            Assert.Equal(14, DeckManager.AllCards().Count);
+        } finally {
+            File.Delete(twin);
+        }
     }
 
     [Fact]
@@ -294,6 +303,16 @@ public class JobTests : IDisposable {
         Assert.Equal(20, Count(h, "HistoryDeck"));
         Assert.Equal("50", Label(h, "HistoryDeck"));
         Assert.Equal("31", Label(h, "HistoryDeck 19"));
+        // A stored deck under thirty, loaded over one of thirty, cannot be started.
+        PlayerPrefs.SetString("history", "{\"intDeckList\": [{\"intDeck\": [1, 1, 13, 13]}]}");
+        Restart();
+        h = new Host(3);
+        BuildDeck(h);
+        h.Run("click HistoryDeck");
+        h.Run("click HistoryDeck");
+        Assert.Equal("( 4 cartas )", Label(h, "CardCount"));
+        Assert.False(Enabled(h, "StartGame"));
+        Assert.Equal("WarningOpen", Clip(h, "Personalization"));
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class DeckManager
             card.spriteName = c.spriteName;
             allCards.Add(card);
             string path = "Cards/CardImages/" + card.spriteName;
-            cardSprites.Add(card.spriteName, Resources.Load<Sprite>(path));
+            cardSprites[card.spriteName] = Resources.Load<Sprite>(path);
         }
         allCards.Sort((x, y) => x.id.CompareTo(y.id));
     }

@@ -51,6 +51,10 @@ public class CompressedDeckViz : MonoBehaviour {
                 cardSeenIndex.Add(card.id);
             }
         }
+        if (count < 30) {
+            SetStartGameButtonEnable(false);
+            personalizationScreen.OpenWarning();
+        }
         UpdateCardCountText();
     }
     
