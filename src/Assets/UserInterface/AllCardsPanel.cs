@@ -31,7 +31,7 @@ public class AllCardsPanel : MonoBehaviour
 
     void Update(){
         if(Input.GetKeyDown(KeyCode.Escape)){
-            SceneManager.LoadScene(1);
+            SceneManager.LoadScene(Properties.SceneNumber.MENU);
         }
     }
 
