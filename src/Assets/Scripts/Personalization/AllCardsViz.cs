@@ -19,7 +19,7 @@ public class AllCardsViz : MonoBehaviour {
                 adder.transform.SetSiblingIndex(0);
             }
         }
-        Card someone = DeckManager.GetCardDict()[13];
-        personalizationScreen.AddCard(someone);
+        Card king = DeckManager.GetCardDict()[13];
+        personalizationScreen.AddCard(king);
     }
 }
